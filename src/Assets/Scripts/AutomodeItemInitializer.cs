@@ -21,6 +21,7 @@ public class AutomodeItemInitializer : MonoBehaviour {
 	}
 
 	public void ResetScene() {
+		SaveManager.GetInstance().Reset();
 		for(int i = 0; i < resources.Length; i++) {
 			resources[i].Clear();
 			Debug.Log ("resetting scene");

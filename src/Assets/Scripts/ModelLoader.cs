@@ -54,6 +54,7 @@ public class ModelLoader : MonoBehaviour {
 
 		modelChooser.modelChosen += (sel) => {
 			modelVisual.material.mainTexture = Resources.Load(modelResources[sel]) as Texture2D;
+			PlayerPrefs.SetInt("automodel", sel);
 			Debug.Log("model chosen");
 			Resources.UnloadUnusedAssets();
 		};
@@ -79,6 +80,7 @@ public class ModelLoader : MonoBehaviour {
 			
 			AutomodeItemInitializer init = categories.GetComponent<AutomodeItemInitializer>();
 			for(int i = 0; i < assets.Length; i++) {
+				SaveManager.GetInstance().SetArticle((SaveManager.ClothingArticle) i);
 				init.resources[i].ApplySave(assets[i], palettes[i]);
 			}
 		}

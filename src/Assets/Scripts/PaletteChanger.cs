@@ -20,6 +20,8 @@ public class PaletteChanger : MonoBehaviour {
 		//do like this and allow register of multiple handlers
 		
 		menu.itemClicked += (id) => {
+			if(SaveManager.GetInstance() != null)
+				SaveManager.GetInstance().SetPalette(id);
 			visual.material.SetColor("_Color", palette.primary[id]);
 			visual.material.SetColor("_Color2", palette.secondary[id]);
 			visual.material.SetColor("_Color3", palette.detail[id]);

@@ -12,6 +12,7 @@ public class ResourceChanger : MonoBehaviour {
 		GetComponent<ItemsMenu>().itemClicked += (id) => {
 			if(id == 0) {
 				resources.Clear();
+				SaveManager.GetInstance().SetAsset(-1);
 			}
 			else if(resources.isResourceUnlocked(id-1)) {
 				resources.ApplyDefaultResource(id-1);

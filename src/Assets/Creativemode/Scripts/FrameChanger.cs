@@ -84,8 +84,17 @@ public class FrameChanger : MonoBehaviour {
 	}
 
 	public void ResetFrameAspect() {
+		origFrameTex = frame.material.mainTexture;
+		savedScale = frame.transform.localScale;
+		Vector3 scale = savedScale;
+		scale.x /= frames.GetFrameWidthMultiplier();
+		frame.transform.localScale = scale;
+		if(origFrameTex != frames.blank)
+			frame.material.mainTexture = frames.LoadTexture(frames.GetLastID(), false);
 	}
 	
 	public void ReturnToDefaultFrameApsect() {
+		frame.material.mainTexture = origFrameTex;
+		frame.transform.localScale = savedScale;
 	}
 }

@@ -13,6 +13,12 @@ public class AutoTests
 		return Article(article).visual.material.mainTexture.name;
 	}
 
+	static void NothingWorn()
+	{
+		foreach(ResourceManager r in App.Get<AutomodeItemInitializer>().resources)
+			Assert.Equal("none", r.visual.material.mainTexture.name);
+	}
+
 	[Fact]
 	public void DressUpPutsItemsOnTheirLayerRecoloursRemovesAndLocks()
 	{
@@ -38,8 +44,7 @@ public class AutoTests
 		App app = new App();
 		app.Auto();
 		app.Do("tap category(Clone)#0", "tap item(Clone)#1", "tap category(Clone)#7", "tap item(Clone)#2", "tap nav-reset");
-		foreach(ResourceManager r in App.Get<AutomodeItemInitializer>().resources)
-			Assert.Equal("none", r.visual.material.mainTexture.name);
+		NothingWorn();
 	}
 
 	[Fact]
@@ -70,8 +75,7 @@ public class AutoTests
 			Assert.Equal("model1", App.Texture("model"));
 		}
 		app.Do("tap nav-reset", "tap nav-home", "wait 1", "tap nav-forward", "wait 1");
-		foreach(ResourceManager r in App.Get<AutomodeItemInitializer>().resources)
-			Assert.Equal("none", r.visual.material.mainTexture.name);
+		NothingWorn();
 	}
 
 	[Fact]

@@ -82,7 +82,9 @@ public class MainMenuTests
 		Assert.Contains("RevMob: fullscreen ad shown", app.Log);
 		Assert.Contains("Chartboost: interstitial shown", app.Log);
 		app.Creative();
-		Assert.Contains("RevMob: fullscreen ad shown", app.Do("tap nav-forward"));
+		string log = app.Do("tap nav-forward");
+		Assert.Contains("RevMob: fullscreen ad shown", log);
+		Assert.Contains("Chartboost: interstitial shown", log);
 		foreach(string product in new[] {"ads", "all"})
 			App.Owned(product, () => {
 				App paid = new App();

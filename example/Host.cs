@@ -113,14 +113,21 @@ public class Host
 		Console.WriteLine("level " + Application.loadedLevel);
 		foreach(GameObject g in Engine.objects) {
 			Renderer r = g.renderer;
-			if(r == null || !r.enabled)
+			bool shown = r != null && r.enabled, tappable = Tappable().Contains(g);
+			if(!shown && !tappable)
 				continue;
-			Vector3 lo = Camera.main.WorldToScreenPoint(r.bounds.min), hi = Camera.main.WorldToScreenPoint(r.bounds.max);
-			Texture tex = r.material.mainTexture;
-			TextMesh text = g.GetComponent<TextMesh>();
-			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0} at ({1:0},{2:0}) {3:0}x{4:0} texture {5} color {6}{7}{8}",
-				Label(g), (lo.x + hi.x) / 2, (lo.y + hi.y) / 2, hi.x - lo.x, hi.y - lo.y, tex == null || string.IsNullOrEmpty(tex.name) ? "-" : tex.name,
-				r.material.GetColor("_Color"), text == null ? "" : " text \"" + text.text + "\"", Tappable().Contains(g) ? " [tap]" : ""));
+			// a tappable object with no renderer shown: its collider's place and size only
+			Bounds box = shown ? r.bounds : g.collider.bounds;
+			Vector3 lo = Camera.main.WorldToScreenPoint(box.min), hi = Camera.main.WorldToScreenPoint(box.max);
+			string look = "";
+			if(shown) {
+				Texture tex = r.material.mainTexture;
+				TextMesh text = g.GetComponent<TextMesh>();
+				look = string.Format(CultureInfo.InvariantCulture, " texture {0} color {1}{2}", tex == null || string.IsNullOrEmpty(tex.name) ? "-" : tex.name,
+					r.material.GetColor("_Color"), text == null ? "" : " text \"" + text.text + "\"");
+			}
+			Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "  {0} at ({1:0},{2:0}) {3:0}x{4:0}{5}{6}",
+				Label(g), (lo.x + hi.x) / 2, (lo.y + hi.y) / 2, hi.x - lo.x, hi.y - lo.y, look, tappable ? " [tap]" : ""));
 		}
 	}
 

@@ -44,9 +44,9 @@ public static class Levels
 		return g;
 	}
 
-	public static Collider Button(string name, float x, float y, float width = 0.45f, float height = 0.45f, float z = 6)
+	public static Collider Button(string name, float x, float y, float width = 0.45f, float height = 0.45f, float z = 6, bool visible = true)
 	{
-		return Place(name, x, y, z, width, height).collider;
+		return Place(name, x, y, z, width, height, true, visible).collider;
 	}
 
 	// the always-on buttons of IAPMenu, RateMenu and SaveMenu, in a column of their own on the left
@@ -98,7 +98,7 @@ public static class Levels
 		c.nav.modelchooser = nav[6];
 
 		c.info = Add<InfoMenu>("info");
-		c.info.cancel = Button("info-cancel", 0, -1.5f, 1, 0.5f, 8);
+		c.info.cancel = Button("info-cancel", 0, -1.5f, 1, 0.5f, 8, false);
 		c.info.txt = Place("info-text", 0, 0.5f, 7.8f, 3, 1, false).AddComponent<TextMesh>();
 		c.info.bg = Place("info-bg", 0, 0, 7.5f, 4, 3, false).renderer;
 
@@ -132,10 +132,10 @@ public static class Levels
 		ModelChooser chooser = Add<ModelChooser>("modelchooser");
 		Add<DummyRootMenu>("root").realRoot = menu;
 
-		menu.snap = Button("snap", 0, 1.5f, 1.6f, 0.8f, 5);
-		menu.galery = Button("galery", 0, 0.5f, 1.6f, 0.8f, 5);
-		menu.automode = Button("automode", 0, -0.5f, 1.6f, 0.8f, 5);
-		menu.iap = Button("iap", 0, -1.5f, 1.6f, 0.8f, 5);
+		menu.snap = Button("snap", 0, 1.5f, 1.6f, 0.8f, 5, false);
+		menu.galery = Button("galery", 0, 0.5f, 1.6f, 0.8f, 5, false);
+		menu.automode = Button("automode", 0, -0.5f, 1.6f, 0.8f, 5, false);
+		menu.iap = Button("iap", 0, -1.5f, 1.6f, 0.8f, 5, false);
 		menu.visual = background;
 		menu.buttonsVisual = Place("buttons", 0, 0, -3, 2, 4.2f, false).renderer;
 		menu.iapVisual = Place("iapVisual", 0, -1.5f, -3, 2, 1, false).renderer;
@@ -146,9 +146,9 @@ public static class Levels
 		menu.iapMenu = c.iap;
 
 		chooser.visual = background;
-		chooser.model1 = Button("model1", 0, 1, 1.6f, 0.8f, 5.5f);
-		chooser.model2 = Button("model2", 0, 0, 1.6f, 0.8f, 5.5f);
-		chooser.model3 = Button("model3", 0, -1, 1.6f, 0.8f, 5.5f);
+		chooser.model1 = Button("model1", 0, 1, 1.6f, 0.8f, 5.5f, false);
+		chooser.model2 = Button("model2", 0, 0, 1.6f, 0.8f, 5.5f, false);
+		chooser.model3 = Button("model3", 0, -1, 1.6f, 0.8f, 5.5f, false);
 		chooser.menuBackground = Icon("chooser");
 		chooser.autoModeLevel = 2;
 		chooser.navMenu = c.nav;
@@ -235,9 +235,9 @@ public static class Levels
 		init.changer = changer;
 
 		InPlaceModelChooser chooser = Place("inplacechooser", 0, 0, 5.5f, 3, 3.5f, false).AddComponent<InPlaceModelChooser>();
-		chooser.model1 = Button("model1", 0, 1, 1.6f, 0.8f);
-		chooser.model2 = Button("model2", 0, 0, 1.6f, 0.8f);
-		chooser.model3 = Button("model3", 0, -1, 1.6f, 0.8f);
+		chooser.model1 = Button("model1", 0, 1, 1.6f, 0.8f, 6, false);
+		chooser.model2 = Button("model2", 0, 0, 1.6f, 0.8f, 6, false);
+		chooser.model3 = Button("model3", 0, -1, 1.6f, 0.8f, 6, false);
 		chooser.navMenu = c.nav;
 
 		FrameEditMenu frames = Frames();

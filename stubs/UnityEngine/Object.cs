@@ -45,7 +45,7 @@ namespace UnityEngine
 			GameObject go = o as GameObject;
 			if(go == null) {
 				Component c = (Component)o;
-				c.Disable();
+				c.Teardown();
 				c.gameObject.components.Remove(c);
 				return;
 			}
@@ -53,7 +53,7 @@ namespace UnityEngine
 				Destroy(child.gameObject);
 			go.transform.parent = null;
 			foreach(Component c in go.components)
-				c.Disable();
+				c.Teardown();
 			go.destroyed = true;
 			Engine.scene.Remove(go);
 		}
@@ -134,7 +134,7 @@ namespace UnityEngine
 
 		internal virtual Component CloneFor(GameObject owner) { return (Component)MemberwiseClone(); }
 
-		internal virtual void Disable() { destroyed = true; }
+		internal virtual void Teardown() { destroyed = true; }
 	}
 
 	public class Behaviour : Component
@@ -166,11 +166,11 @@ namespace UnityEngine
 			return copy;
 		}
 
-		internal override void Disable()
+		internal override void Teardown()
 		{
 			if(!destroyed)
 				Send("OnDisable");
-			base.Disable();
+			base.Teardown();
 		}
 	}
 

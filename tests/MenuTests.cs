@@ -43,6 +43,12 @@ public class MenuTests
 		app.Do("tap backdrop");
 		Assert.True(c.shown && c.touches > 0);
 		Assert.Equal(0, b.touches);
+		// back to the root from a menu shown over it: the root still gets each touch once
+		int once = c.touches;
+		menus.ShowMenu(a);
+		menus.GoBack();
+		app.Do("tap backdrop");
+		Assert.Equal(2 * once, c.touches);
 	}
 
 	[Fact]

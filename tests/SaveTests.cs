@@ -21,6 +21,7 @@ public class SaveTests
 		App app = Framing();
 		Assert.True(Frame.enabled);
 		Assert.Equal("frame0-tall", Frame.material.mainTexture.name);
+		Assert.Contains("cleaning up frames", app.Do("tap frame(Clone)#2"));
 		Transform frame = Frame.transform;
 		app.Do("tap frameaction(Clone)#0");
 		Assert.Equal(-1, frame.right.x, 3);
@@ -78,6 +79,10 @@ public class SaveTests
 			Assert.Equal(new[] {768, 1024}, App.PngSize(post + ".png"));
 			Assert.StartsWith("My latest creation by Sample Studio http://play.google.com", File.ReadAllText(post + ".txt"));
 		}
+		// a failed Twitter login does not fail the next post
+		TwitterManager.loginFailedEvent("denied");
+		app.Do("tap nav-forward", "tap twitter");
+		Assert.True(File.Exists(Path.Combine(app.data, "outbox", "twitter-1.png")));
 		Directory.Delete(Path.Combine(app.data, "outbox"), true);
 		File.WriteAllText(Path.Combine(app.data, "outbox"), "");
 		app.Do("tap nav-forward", "tap facebook");

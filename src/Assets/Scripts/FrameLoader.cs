@@ -67,6 +67,7 @@ public class FrameResourceLoader : MonoBehaviour {
 		yield return new WaitForEndOfFrame();
 		Debug.Log("cleaning up frames");
 		Resources.UnloadUnusedAssets();
+		unloadingActive = false;
 	}
 	
 	public Texture2D GetIcon(int id) { return icons[id]; }

@@ -40,7 +40,7 @@ public class InputDispatcher : MonoBehaviour
 	}
 	
 	// update input from touches
-	void FixedUpdate() {
+	void Update() {
 		if(allowedUpdate) {
 			foreach(Touch t in Input.touches) {
 				switch(t.phase) {

@@ -51,6 +51,7 @@ public class MenuManager : MonoBehaviour {
 			//activate top menu again if any
 			if(menus.Count>0){
 				last=menus.Peek();
+				InputDispatcher.GetInstance().DeregisterResponder(last);
 				InputDispatcher.GetInstance().RegisterResponder(last);
 				last.Show(true);
 			}

@@ -156,6 +156,8 @@ public class SocialNetworks : MonoBehaviour
 	IEnumerator _saveTwitterImageCoroutine(string message, string filename, System.Action<string> completition) {
 		Debug.Log("begin twitter post");
 		
+		twlogin = false;
+		twerror = false;
 		if (!TwitterAndroid.isLoggedIn()) {
 			TwitterAndroid.showLoginDialog();
 		} else {

@@ -1,10 +1,8 @@
 // Stand-ins for the Prime31 Facebook and Twitter plug-ins (FacebookAndroid, FacebookManager, Facebook, TwitterAndroid,
-// TwitterManager, Prime31.P31Error) and the P31 namespace. No sign-in service here: a login succeeds at once and a
+// TwitterManager, Prime31.P31Error). No sign-in service here: a login succeeds at once and a
 // post is written into outbox/ under persistentDataPath; a post that cannot be written reports its error.
 using System;
 using UnityEngine;
-
-namespace P31 { }
 
 namespace Prime31
 {

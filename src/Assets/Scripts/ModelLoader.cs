@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using P31;
+using Prime31;
 
 public class ModelLoader : MonoBehaviour {
 	public string[] modelResources;

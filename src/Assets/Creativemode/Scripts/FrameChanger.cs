@@ -1,5 +1,5 @@
 using UnityEngine;
-using P31;
+using Prime31;
 
 [RequireComponent(typeof(FrameEditMenu))]
 public class FrameChanger : MonoBehaviour {

@@ -19,8 +19,7 @@ public class CreativeLoader : MonoBehaviour {
 	IEnumerator Start ()
 	{
 		Texture2D tex = new Texture2D(4, 4);
-		byte[] buf;
-		buf = File.ReadAllBytes(PlayerPrefs.GetString("texfile"));
+		byte[] buf = File.ReadAllBytes(PlayerPrefs.GetString("texfile"));
 		tex.LoadImage(buf);
 
 		modelVisual.material.mainTexture = tex;

@@ -117,8 +117,7 @@ public class PaletteMenu : MonoBehaviour, IInputResponder, IMenu {
 				break;
 			}
 			for (int i = 0; i < buttons.Length; i++) {
-				Collider col = buttons[i];
-				if (col == e.hit)
+				if (buttons[i] == e.hit)
 				{
 					e.consumed = true;
 					fid = e.id;
@@ -152,8 +151,7 @@ public class PaletteMenu : MonoBehaviour, IInputResponder, IMenu {
 				if (!moved)
 				{
 					for (int i = 0; i < buttons.Length; i++) {
-						Collider col = buttons[i];
-						if (col == e.hit)
+						if (buttons[i] == e.hit)
 						{
 							e.consumed = true;
 							if (itemClicked != null)

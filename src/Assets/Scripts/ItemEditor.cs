@@ -25,28 +25,28 @@ public class ItemEditor : MonoBehaviour {
 		menu.actionClicked += (sel) => {
 			GameObject obj = accessories.GetSelected();
 			if(obj != null) {
-				switch(sel) {
-				case 0:	//left-right mirror
+				switch((PaletteAndEditMenu.EditAction) sel) {
+				case PaletteAndEditMenu.EditAction.MIRRORX:	//left-right mirror
 					obj.transform.Rotate(Vector3.up, 180, Space.Self);
 					Debug.Log("mirrorx");
 					break;
-				case 1:	//up-down mirror
+				case PaletteAndEditMenu.EditAction.MIRRORY:	//up-down mirror
 					obj.transform.Rotate(Vector3.right, 180, Space.Self);
 					Debug.Log("mirrory");
 					break;
-				case 2:	//ccw rotation
+				case PaletteAndEditMenu.EditAction.ROTATEL:	//ccw rotation
 					obj.transform.Rotate(Vector3.forward, -rotationIncrement, Space.Self);
 					break;
-				case 3:	//cw rotation
+				case PaletteAndEditMenu.EditAction.ROTATER:	//cw rotation
 					obj.transform.Rotate(Vector3.forward, rotationIncrement, Space.Self);
 					break;
-				case 4:	//zoom in
+				case PaletteAndEditMenu.EditAction.SCALEL:	//zoom in
 					obj.transform.localScale *= zoomfactor;
 					break;
-				case 5:	//zoom out
+				case PaletteAndEditMenu.EditAction.SCALES:	//zoom out
 					obj.transform.localScale *= 1.0f/zoomfactor;
 					break;
-				case 6:	//delete
+				case PaletteAndEditMenu.EditAction.DELETE:	//delete
 					accessories.DeleteSelected();
 					MenuManager.GetInstance().GoToRoot();
 					break;
